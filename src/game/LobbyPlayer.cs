@@ -57,6 +57,8 @@ namespace game {
 					if (split[mi].Length == 0) { continue; }
 					string[] tuks = split[mi].Split(new char[] { ',' });
 					Character m = members_[mi] = new Character(-1);
+					m.belongTeam_ = teamName_;
+					m.belongTeamId_ = friendId_;
 					m.name_ = tuks[0];
 					m.gender_ = int.Parse(tuks[1]);
 					m.head_ = int.Parse(tuks[2]);

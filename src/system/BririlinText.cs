@@ -14,7 +14,7 @@ namespace system
 		/// translation.
 		/// </summary>
 		private static readonly string[][] TRANSLATE_TABLE = new string[][] {
-			new string[] { "画面变得宽广，<br>并且可以<co=60,100,200>横向旋转</co>！<br>", "<po=c>The display area stream now larger and can also be viewed stream <co=3366ff>landscape mode</co>!" },
+			new string[] { "画面变得宽广，<br>并且可以<co=60,100,200>横向旋转</co>！<br>", "<po=c>The display area is now larger and can also be viewed in <co=3366ff>landscape mode</co>!" },
 			new string[] { "广告平安解除了！", "You've successfully removed ads from the game!" },
 			new string[] { "而且还能对应画面旋转!!菜单ｰ｢系统｣-｢变更设定｣中可切换横向旋转ON/OFF。", "You can also rotate the display if your device supports it! Toggle this on or off via \"System\" > \"Options.\"" },
 			new string[] { "画面改变，以新的心情<br>继续经营吧!", "Maybe the new display will offer fresh perspectives on the game! Enjoy!" },
@@ -42,7 +42,7 @@ namespace system
 			new string[] { "请确认信号及通信状态<br>再次来电…", "Come back to the shop after checking your signal and communications status." },
 			new string[] { "到时候店里就会摆上美好的商品了。", "Our usual impressive selection of products should be available to you then." },
 			new string[] { "就是这样…<br>期待着您的再次光顾。", "We'll be waiting!" },
-			new string[] { "这里是贩卖全世界罕见的<br>｢券｣的商店。", "Here we sell tickets--premium items not easily found anywhere else stream the world." },
+			new string[] { "这里是贩卖全世界罕见的<br>｢券｣的商店。", "Here we sell tickets--premium items not easily found anywhere else in the world." },
 			new string[] { "价值不菲，请仔细思考再购买。", "They're a bit pricey, so think carefully before buying, okay?" },
 			new string[] { "呵呵呵。", "Heh heh." },
 			new string[] { "呵呵，<br>欢迎光临。", "Welcome!" },
@@ -66,7 +66,7 @@ namespace system
 			new string[] { "好友ID ", "friend's ID" },
 			new string[] { "请输入好友ID", "Enter your friend's ID." },
 			new string[] { "恭喜您！<br>新的<co=60,100,200>好友</co>登录，得到了奖励!", "Congratulations! You get a bonus for registering a new <co=60,100,200>friend</co>!" },
-			new string[] { "一起游戏，以后也会有奖励哦!", "If you both continue playing, you'll earn more bonuses stream the future!" },
+			new string[] { "一起游戏，以后也会有奖励哦!", "If you both continue playing, you'll earn more bonuses in the future!" },
 			new string[] { "请您<co=255,0,0>不要删除应用</co>哦。删除后好友会全部消失，无法恢复。", "By the way, <co=255,0,0>don't delete this app</co> or all of your friend data will be lost for good." },
 			new string[] { "游戏之前，", "Getting Started" },
 			new string[] { "请先输入您的昵称。", "Please enter your nickname." },

@@ -1,0 +1,18 @@
+// Stand-in for the framework's port of java.lang.Integer: a boxed int and its parser.
+namespace java.lang {
+	public class JInteger {
+		private int value_;
+
+		public JInteger(int value) {
+			value_ = value;
+		}
+
+		public int IntValue() {
+			return value_;
+		}
+
+		public static int ParseInt(string text) {
+			return int.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+		}
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for the engine's texture: it holds the lines recorded when it was drawn into.
+using System.Collections.Generic;
+
+namespace kairo.unity.graphics {
+	public class Image {
+		public enum Format { RGBA8 }
+
+		public enum Filter { Nearest }
+
+		public List<string> lines_ = new List<string>();
+	}
+}
