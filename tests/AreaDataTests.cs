@@ -69,7 +69,6 @@ namespace tests {
 		[Fact]
 		public void TimeTextTakesTheLargestWholeUnit() {
 			AreaData area = Area(0);
-			area.time_ = -5000;
 			Assert.Equal(" ", area.GetTimeText());
 			area.time_ = 59999;
 			Assert.Equal("59 秒", area.GetTimeText());

@@ -1,4 +1,8 @@
+using System.Reflection;
+
 using Xunit;
+
+using kairo.unity.graphics;
 
 using data;
 using form;
@@ -49,6 +53,9 @@ namespace tests {
 			Assert.True(host_.Shows("燃料罐 ×2"));
 			Assert.Equal(2, host_.apdat_.resSound_.sound[20].GetState());
 			Assert.Equal(0, host_.apdat_.GetItem(10, 0).stock_);
+			Image image = ((Offscreen)typeof(ResultForm).GetField("offscreen_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(result)).Image;
+			Assert.Equal(320, image.width_);
+			Assert.Equal(480, image.height_);
 
 			host_.formMan_.canvas_.Press(kairo.unity.form.Canvas.KEY_CONFIRM);
 			host_.Frame();

@@ -273,7 +273,7 @@ namespace data {
 			// Time is in milliseconds; a negative value yields two empty strings. Example:
 			// 7,200,000 ms gives 120 minutes, then "2" hours.
 			int tm = time_/1000;
-			if (tm < 0) {
+			if (time_ < 0) {
 				return result;
 			} else if (tm < 60) {
 				result[0] = JString.ValueOf(tm);

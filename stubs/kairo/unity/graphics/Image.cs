@@ -1,4 +1,4 @@
-// Stand-in for the engine's texture: it holds the lines recorded when it was drawn into.
+// Stand-in for the engine's texture: it holds its size and the lines recorded when it was drawn into.
 using System.Collections.Generic;
 
 namespace kairo.unity.graphics {
@@ -6,6 +6,9 @@ namespace kairo.unity.graphics {
 		public enum Format { RGBA8 }
 
 		public enum Filter { Nearest }
+
+		public int width_;
+		public int height_;
 
 		public List<string> lines_ = new List<string>();
 	}
