@@ -83,6 +83,17 @@ namespace tests {
 		}
 
 		[Fact]
+		public void ADuplicateDropWithoutACountCountsAsOne() {
+			ResultForm result = new ResultForm();
+			result.Start(null, ResultForm.RESULTTYPE_BATTLE_WIN, null, null, null);
+			result.AddItem(Pack(10, 0));
+			result.AddItem(Pack(10, 2));
+			host_.formMan_.PushForm(result);
+			Assert.Equal(1, result.items_.Size());
+			Assert.Equal("燃料罐×3", ItemText(result, 0));
+		}
+
+		[Fact]
 		public void ExpStopsAtTheLevelCapAndIsHeldAtZero() {
 			Character veteran = Pilot(98, false);
 			veteran.exp_ = 9700;

@@ -215,8 +215,8 @@ namespace form {
             DataPack firstId20Pack = null;
             DataPack firstId10Pack = null;
             // Keeps only the first pack of id 20 and the first of id 10, adding the counts of
-            // later ones into its opt_[0]. i-- re-checks the slot that the next element shifts
-            // into.
+            // later ones into its opt_[0], where a missing opt_ counts as one. i-- re-checks the
+            // slot that the next element shifts into.
             for (int i = 0; i < this.items_.Size(); i++)
             {
                 DataPack pack = (DataPack)this.items_.ElementAt(i);
@@ -231,7 +231,7 @@ namespace form {
                         }
                         else
                         {
-                            firstId20Pack.opt_[0] += pack.opt_[0];
+                            firstId20Pack.SetOption(((firstId20Pack.opt_ == null) ? 1 : firstId20Pack.opt_[0]) + ((pack.opt_ == null) ? 1 : pack.opt_[0]));
                             this.items_.RemoveElementAt(i--);
                         }
                     }
@@ -243,7 +243,7 @@ namespace form {
                         }
                         else
                         {
-                            firstId10Pack.opt_[0] += pack.opt_[0];
+                            firstId10Pack.SetOption(((firstId10Pack.opt_ == null) ? 1 : firstId10Pack.opt_[0]) + ((pack.opt_ == null) ? 1 : pack.opt_[0]));
                             this.items_.RemoveElementAt(i--);
                         }
                     }

@@ -56,7 +56,7 @@ namespace system
 			new string[] { "<0>", "<0>" },
 			new string[] { "游戏 <0>小时<1>分", "Play time: <0> hr <1> min" },
 			new string[] { "试着申请", "Friend Request" },
-			new string[] { "可以将全国的用户<br>登录为最多<0>人的<br>好友。<br>根据好友合计游戏时间<br>启动时可获得奖励。<br>打听朋友的ID，<br>试着申请吧。", "You can register up to five<br>friends. You'll earn bonuses<br>at game startup based on their<br>total play time. Ask friends for<br>their IDs to add them." },
+			new string[] { "可以将全国的用户<br>登录为最多<0>人的<br>好友。<br>根据好友合计游戏时间<br>启动时可获得奖励。<br>打听朋友的ID，<br>试着申请吧。", "You can register up to <0><br>friends. You'll earn bonuses<br>at game startup based on their<br>total play time. Ask friends for<br>their IDs to add them." },
 			new string[] { "昵称", "Nickname" },
 			new string[] { "昵称 ", "nickname" },
 			new string[] { "请输入昵称。", "Enter a nickname." },
