@@ -61,7 +61,7 @@ namespace form {
 		private const int INFOP_END = 10;
 
 		/// <summary>
-		/// Pixel height of one message line; a scroll step of info[9] ends when it reaches this
+		/// Pixel height of one message line; a scroll step of INFOP_LINE_SCROLL ends when it reaches this
 		/// value.
 		/// </summary>
 		private const int LINESCROLL_STEP = 20;
@@ -169,7 +169,7 @@ namespace form {
             base.Init();
             info_ = JTool.MakeArray<int[][]>(new int[] {
                 this.fighters_.Size(),
-                10
+                INFOP_END
             });
             infoLine_ = new Vector[this.fighters_.Size()];
             for (int i = 0; i < this.fighters_.Size(); i++)
@@ -180,7 +180,7 @@ namespace form {
                 {
                     // Mercenaries keep 0 exp, so their count-down finishes at once. Worked number:
                     // 150 exp at a ratio of 120 gives 180.
-                    this.info_[i][2] = (this.info_[i][3] = ((JInteger)fighter[1]).IntValue() * this.apdat_.GetReviseExpRatio() / 100);
+                    this.info_[i][INFOP_EXP] = (this.info_[i][INFOP_EXP_BUF] = ((JInteger)fighter[1]).IntValue() * this.apdat_.GetReviseExpRatio() / 100);
                 }
                 this.infoLine_[i] = new Vector();
                 this.infoLine_[i].AddElement(null);
@@ -251,7 +251,7 @@ namespace form {
             }
             // Drops the lowest-priority item until only 4 remain; ties are broken at random. Score
             // is priority_*100 + rank, and a null item scores 0, so it goes first.
-            while (this.items_.Size() > 4)
+            while (this.items_.Size() > DROPITEM_MAX)
             {
                 int lowest = int.MaxValue;
                 for (int i = 0; i < this.items_.Size(); i++)
@@ -281,7 +281,7 @@ namespace form {
             }
             this.jingle_ = -1;
             // Lose, retreat, failed escort and time limit get jingle 5 and keep the current BGM.
-            if (this.resultType_ == 1 || this.resultType_ == 2 || this.resultType_ == 5 || this.resultType_ == 6)
+            if (this.resultType_ == RESULTTYPE_BATTLE_LOSE || this.resultType_ == RESULTTYPE_BATTLE_RETREAT || this.resultType_ == RESULTTYPE_FAILED_ESCORT || this.resultType_ == RESULTTYPE_TIMELIMIT)
             {
                 this.jingle_ = 5;
             }
@@ -314,7 +314,7 @@ namespace form {
             int alpha = 255;
             // For the first 10 frames of the start state only the backgrounds and the sliding
             // bottom panel are drawn.
-            if (this.state_ == 0 && this.frame_ < 10)
+            if (this.state_ == STATE_START && this.frame_ < 10)
             {
                 visible = false;
             }
@@ -326,25 +326,25 @@ namespace form {
                 string text = string.Empty;
                 switch (this.resultType_)
                 {
-                case 0:
+                case RESULTTYPE_BATTLE_WIN:
                     text = "战斗胜利！";
                     break;
-                case 1:
+                case RESULTTYPE_BATTLE_LOSE:
                     text = "战斗失败…";
                     break;
-                case 2:
+                case RESULTTYPE_BATTLE_RETREAT:
                     text = "离开了战域";
                     break;
-                case 3:
+                case RESULTTYPE_QUEST_CLEAR:
                     text = "『" + this.quest_.GetName() + "』完成！";
                     break;
-                case 4:
+                case RESULTTYPE_FIELD_CLEAR:
                     text = "『" + this.field_.name_ + "』通过！";
                     break;
-                case 5:
+                case RESULTTYPE_FAILED_ESCORT:
                     text = "『" + this.quest_.GetName() + "』失败";
                     break;
-                case 6:
+                case RESULTTYPE_TIMELIMIT:
                     text = "时间用尽…";
                     break;
                 }
@@ -398,9 +398,9 @@ namespace form {
                         int humanX = x;
                         int humanY = y + 31;
                         // Switches to a different body motion once the fighter has levelled up at
-                        // least once; info[7] was reset to 0 at the first level-up.
-                        int motion = (info[4] == 0) ? 2 : 5;
-                        int bodyFrame = this.apdat_.GetBodyFrame(motion, AppData.ClampMin(info[7] - 5, 0));
+                        // least once; INFOP_ANIM was reset to 0 at the first level-up.
+                        int motion = (info[INFOP_LVUP] == 0) ? 2 : 5;
+                        int bodyFrame = this.apdat_.GetBodyFrame(motion, AppData.ClampMin(info[INFOP_ANIM] - 5, 0));
                         this.apdat_.DrawHuman(g, humanX, humanY, motion, bodyFrame, character.id_, 0, 0, -1);
                         x += 15;
                         g.SetColor(30, 30, 30);
@@ -409,10 +409,10 @@ namespace form {
                         this.apdat_.resCom_.DrawSeb(g, (float)x, (float)(y + 4), 10);
                         x += 16;
                         int jump = 0;
-                        // info[5] cycles 1..9 after a level-up and makes the level number hop.
-                        if (info[5] > 0)
+                        // INFOP_LVUP_FRAME cycles 1..9 after a level-up and makes the level number hop.
+                        if (info[INFOP_LVUP_FRAME] > 0)
                         {
-                            jump = main.Util.Easing2(0, 10, 10, info[5], 80);
+                            jump = main.Util.Easing2(0, 10, 10, info[INFOP_LVUP_FRAME], 80);
                         }
                         this.apdat_.DrawNumImage(g, 88, (long)character.level_, (float)x, (float)(y - jump), 0, 0);
                         x += 16;
@@ -429,10 +429,10 @@ namespace form {
                             int numX = gaugeX + gaugeWidth + 2;
                             int numY = y + 1;
                             // The remaining exp number slides in while the count-down runs.
-                            if (this.state_ == 1 && info[0] == 0)
+                            if (this.state_ == STATE_NORMAL && info[INFOP_MODE] == 0)
                             {
-                                numX += Graph.Easing(-10, 0, 10, info[1], 80);
-                                this.apdat_.DrawNumImage(g, 35, ";", (long)info[3], string.Empty, (float)numX, (float)numY, 0f, 0);
+                                numX += Graph.Easing(-10, 0, 10, info[INFOP_FRAME], 80);
+                                this.apdat_.DrawNumImage(g, 35, ";", (long)info[INFOP_EXP_BUF], string.Empty, (float)numX, (float)numY, 0f, 0);
                             }
                         }
                         y += 17;
@@ -450,14 +450,14 @@ namespace form {
                         g.SetClip(0f, (float)(y - 2), (float)this.view_.GetGameWidth(), 16f);
                         for (int j = 0; j < 2; j++)
                         {
-                            if (info[8] + j >= this.infoLine_[i].Size())
+                            if (info[INFOP_CURRENT_LINE] + j >= this.infoLine_[i].Size())
                             {
                                 break;
                             }
-                            string line = (string)this.infoLine_[i].ElementAt(info[8] + j);
-                            // info[9] scrolls both lines up by up to 20 pixels before info[8]
+                            string line = (string)this.infoLine_[i].ElementAt(info[INFOP_CURRENT_LINE] + j);
+                            // INFOP_LINE_SCROLL scrolls both lines up by up to 20 pixels before INFOP_CURRENT_LINE
                             // moves to the next line.
-                            int lineY = y + j * 20 - info[9];
+                            int lineY = y + j * LINESCROLL_STEP - info[INFOP_LINE_SCROLL];
                             if (line == null)
                             {
                                 for (int k = 0; k < Character.MAIN_STATUS.Length; k++)
@@ -471,12 +471,12 @@ namespace form {
                                     g.PushFont(8);
                                     // After any level-up the stat row shows the accumulated gains
                                     // instead of the current values.
-                                    if (info[4] > 0)
+                                    if (info[INFOP_LVUP] > 0)
                                     {
                                         if (this.lvupBonus_[i][status] > 0)
                                         {
                                             g.SetColor(255, 255, 0);
-                                            g.DrawString("+" + this.lvupBonus_[i][status], (float)(area[0] + (area[1] - area[0]) / 2), (float)(lineY + 2 + main.Util.Easing2(0, -2, 4, info[5], 0)), 2);
+                                            g.DrawString("+" + this.lvupBonus_[i][status], (float)(area[0] + (area[1] - area[0]) / 2), (float)(lineY + 2 + main.Util.Easing2(0, -2, 4, info[INFOP_LVUP_FRAME], 0)), 2);
                                         }
                                     }
                                     else
@@ -494,9 +494,9 @@ namespace form {
                             }
                         }
                         g.ClearClip();
-                        if (info[6] > 0)
+                        if (info[INFOP_LVUP_TFRAME] > 0)
                         {
-                            this.apdat_.resCom_.DrawSebAnchor(g, (float)(humanX + 8), (float)(humanY - 20 - Graph.Easing(-10, 24, 12, info[6], 80)), 11, 2);
+                            this.apdat_.resCom_.DrawSebAnchor(g, (float)(humanX + 8), (float)(humanY - 20 - Graph.Easing(-10, 24, 12, info[INFOP_LVUP_TFRAME], 80)), 11, 2);
                         }
                     }
                 }
@@ -506,14 +506,14 @@ namespace form {
                     this.apdat_.resCom_.DrawSeb(g, (float)(frameX + frameWidth - 6), (float)(frameY + frameHeight - 3), 42);
                 }
             }
-            if (this.state_ == 0)
+            if (this.state_ == STATE_START)
             {
                 g.SetRenderMode();
             }
             // In the start state the bottom item panel eases up from below the screen over 10
             // frames.
             baseY = this.view_.GetGameHeight() - 51;
-            if (this.state_ == 0)
+            if (this.state_ == STATE_START)
             {
                 baseY = Graph.Easing(this.view_.GetGameHeight() + 10, baseY, 10, this.frame_ - 1, 80);
             }
@@ -529,7 +529,7 @@ namespace form {
                     int itemX = area[0];
                     int itemY = baseY + 14 + l % 2 * 18;
                     this.apdat_.resResult_.DrawSeb(g, (float)itemX, (float)(itemY - 2),3);
-                    if (pack.type_ == 10)
+                    if (pack.type_ == DataPack.TYPE_ITEM)
                     {
                         Item item = pack.GetItem();
                         this.apdat_.DrawIcon(g, itemX + 1, itemY - 1, item, false, true);
@@ -543,7 +543,7 @@ namespace form {
                             g.DrawString(item.GetName(), (float)(itemX + 20), (float)itemY);
                         }
                     }
-                    else if (pack.type_ == 0)
+                    else if (pack.type_ == DataPack.TYPE_PARTS)
                     {
                         Parts parts = pack.GetParts();
                         this.apdat_.DrawIcon(g, itemX, itemY - 2, parts, false, true, true, true, (Airplane)null);
@@ -608,7 +608,7 @@ namespace form {
 				return false;
 			}
 			// The modulo keeps frame_ from overflowing when it wraps.
-			this.frame_ = (this.frame_ + 1) % 2147483647;
+			this.frame_ = (this.frame_ + 1) % int.MaxValue;
 			if (this.formMan_.GetCurrentForm() != this)
 			{
 				return true;
@@ -620,7 +620,7 @@ namespace form {
 			}
 			// On wins and clears, remembers the BGM that is playing before switching to BGM 20, so
 			// that Finish can restore it after a quest clear.
-			if (this.resultType_ != 1 && this.resultType_ != 2 && this.resultType_ != 5 && this.resultType_ != 6)
+			if (this.resultType_ != RESULTTYPE_BATTLE_LOSE && this.resultType_ != RESULTTYPE_BATTLE_RETREAT && this.resultType_ != RESULTTYPE_FAILED_ESCORT && this.resultType_ != RESULTTYPE_TIMELIMIT)
 			{
 				if (this.backupBgm_ == -1)
 				{
@@ -639,19 +639,19 @@ namespace form {
 				this.apdat_.PlayJingle(this.jingle_, 5);
 				this.jingle_ = -1;
 			}
-			if (this.state_ == 0)
+			if (this.state_ == STATE_START)
 			{
 				// Leaves the start state after 20 frames or on the confirm key.
 				if (this.frame_ >= 20 || this.canvas_.CheckKeyPulse(1048576))
 				{
-					this.ChangeState(1);
+					this.ChangeState(STATE_NORMAL);
 				}
 				else
 				{
 					this.formMan_.DrawAllForms();
 				}
 			}
-			else if (this.state_ == 1)
+			else if (this.state_ == STATE_NORMAL)
 			{
 				// The screen is finished only when every fighter has reached mode 2.
 				if (!this.fin_)
@@ -660,7 +660,7 @@ namespace form {
 					for (int i = 0; i < this.fighters_.Size(); i++)
 					{
 						int[] info = this.info_[i];
-						if (info[0] != 2)
+						if (info[INFOP_MODE] != 2)
 						{
 							this.fin_ = false;
 						}
@@ -673,7 +673,7 @@ namespace form {
 					for (int i = 0; i < this.items_.Size(); i++)
 					{
 						DataPack pack = (DataPack)this.items_.ElementAt(i);
-						if (pack.type_ == 10)
+						if (pack.type_ == DataPack.TYPE_ITEM)
 						{
 							Item item = pack.GetItem();
 							int count = 1;
@@ -688,13 +688,13 @@ namespace form {
 								this.apdat_.save_.ints[46] += count * (int)item.GetData().data_[0][0];
 							}
 						}
-						else if (pack.type_ == 0)
+						else if (pack.type_ == DataPack.TYPE_PARTS)
 						{
 							Parts parts = pack.GetParts();
 							this.apdat_.AddStockParts(parts);
 						}
 					}
-					if (this.resultType_ == 3)
+					if (this.resultType_ == RESULTTYPE_QUEST_CLEAR)
 					{
 						this.quest_.ChangeState(3);
 						this.apdat_.questList_.RemoveElement(this.quest_);
@@ -715,32 +715,32 @@ namespace form {
 						object[] fighter = (object[])this.fighters_.ElementAt(i);
 						int[] info = this.info_[i];
 						Character character = (Character)fighter[0];
-						info[7]++;
-						if (info[5] > 0)
+						info[INFOP_ANIM]++;
+						if (info[INFOP_LVUP_FRAME] > 0)
 						{
-							info[5] = (info[5] + 1) % 10;
+							info[INFOP_LVUP_FRAME] = (info[INFOP_LVUP_FRAME] + 1) % 10;
 						}
-						if (info[6] > 0)
+						if (info[INFOP_LVUP_TFRAME] > 0)
 						{
-							info[6]++;
+							info[INFOP_LVUP_TFRAME]++;
 						}
 						while (true)
 						{
 							// Waits 20 frames before counting; skip and mercenaries jump straight
 							// to the count.
-							info[1]++;
-							if (info[0] == 0)
+							info[INFOP_FRAME]++;
+							if (info[INFOP_MODE] == 0)
 							{
-								if (info[1] < 20)
+								if (info[INFOP_FRAME] < 20)
 								{
 									if (skip || character.IsMercenary())
 									{
-										info[1] = 20;
+										info[INFOP_FRAME] = 20;
 									}
 								}
-								if (info[1] >= 20)
+								if (info[INFOP_FRAME] >= 20)
 								{
-									long amount = (long)info[3];
+									long amount = (long)info[INFOP_EXP_BUF];
 									long nextExp = character.GetNextExp();
 									if (nextExp != -1L)
 									{
@@ -751,7 +751,7 @@ namespace form {
 										amount = AppData.ClampMax(amount, AppData.ClampMin(nextExp / 20L, 1L));
 										if (skip)
 										{
-											amount = AppData.ClampMax(amount * 3L, (long)info[3]);
+											amount = AppData.ClampMax(amount * 3L, (long)info[INFOP_EXP_BUF]);
 											amount = AppData.ClampMax(amount, nextExp);
 										}
 									}
@@ -761,7 +761,7 @@ namespace form {
 										// level-up is handled on its own.
 										amount = AppData.ClampMax(amount, nextExp - character.exp_);
 									}
-									info[3] -= (int)amount;
+									info[INFOP_EXP_BUF] -= (int)amount;
 									if (nextExp != -1L)
 									{
 										character.exp_ += amount;
@@ -782,14 +782,14 @@ namespace form {
 												this.AddMessage(character, "可以转职了！！");
 											}
 											this.apdat_.PlaySe(6);
-											info[4]++;
-											info[5] = 1;
+											info[INFOP_LVUP]++;
+											info[INFOP_LVUP_FRAME] = 1;
 											// Only the first level-up restarts the body animation
 											// and shows the rising marker.
-											if (info[4] == 1)
+											if (info[INFOP_LVUP] == 1)
 											{
-												info[7] = 0;
-												info[6] = 1;
+												info[INFOP_ANIM] = 0;
+												info[INFOP_LVUP_TFRAME] = 1;
 											}
 											this.effects_.AddElement(new int[]{i,0,0});
 											for (int j = 0; j < oldStatus.Length; j++)
@@ -804,43 +804,43 @@ namespace form {
 											character.exp_ = 0L;
 										}
 									}
-									if (info[3] <= 0)
+									if (info[INFOP_EXP_BUF] <= 0)
 									{
-										info[0] = 2;
-										info[1] = 0;
+										info[INFOP_MODE] = 2;
+										info[INFOP_FRAME] = 0;
 										// If there are messages beyond the stat row, the fighter
 										// scrolls through them (mode 1) before finishing.
 										if (this.infoLine_[i].Size() >= 2)
 										{
-											info[0] = 1;
+											info[INFOP_MODE] = 1;
 										}
 									}
 								}
 							}
-							else if (info[0] == 1)
+							else if (info[INFOP_MODE] == 1)
 							{
 								int waitFrames = 5;
 								int interval = 40;
 								// Once the last line is shown, the fighter waits 5 frames and then
 								// finishes. Otherwise each line scrolls 2 pixels per frame, and
-								// then info[1] is set 40 frames back as a pause.
-								if (info[1] == waitFrames && info[8] >= this.infoLine_[i].Size() - 1)
+								// then INFOP_FRAME is set 40 frames back as a pause.
+								if (info[INFOP_FRAME] == waitFrames && info[INFOP_CURRENT_LINE] >= this.infoLine_[i].Size() - 1)
 								{
-									info[0] = 2;
-									info[1] = 0;
+									info[INFOP_MODE] = 2;
+									info[INFOP_FRAME] = 0;
 								}
-								else if (info[1] >= waitFrames)
+								else if (info[INFOP_FRAME] >= waitFrames)
 								{
-									info[9] += 2;
-									if (info[9] >= 20)
+									info[INFOP_LINE_SCROLL] += 2;
+									if (info[INFOP_LINE_SCROLL] >= LINESCROLL_STEP)
 									{
-										info[8]++;
-										info[9] = 0;
-										info[1] = waitFrames - interval;
+										info[INFOP_CURRENT_LINE]++;
+										info[INFOP_LINE_SCROLL] = 0;
+										info[INFOP_FRAME] = waitFrames - interval;
 									}
 								}
 							}
-							if (!skip || info[0] == 2)
+							if (!skip || info[INFOP_MODE] == 2)
 							{
 								break;
 							}
@@ -865,7 +865,7 @@ namespace form {
 		{
 			base.Draw(g);
 			int alpha = 255;
-			if (this.state_ == 0)
+			if (this.state_ == STATE_START)
 			{
 				alpha = Graph.Easing(0, 255, 10, this.frame_, 0);
 				g.SetRenderMode(1, alpha, 255 - alpha);
@@ -885,7 +885,7 @@ namespace form {
 		{
 			base.Finish();
 			// The earlier BGM is restored only after a quest clear.
-			if (this.backupBgm_ != -1 && this.resultType_ == 3)
+			if (this.backupBgm_ != -1 && this.resultType_ == RESULTTYPE_QUEST_CLEAR)
 			{
 				this.apdat_.PlayBgm(this.backupBgm_);
 			}
