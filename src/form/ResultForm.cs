@@ -288,7 +288,7 @@ namespace form {
             this.backupBgm_ = -1;
             // The whole screen is rendered into an offscreen image; Draw blits it, with a fade
             // during STATE_START.
-            this.offscreen_ = Offscreen.CreateOffscreen(new Offscreen.RenderMethod(this.DynamicRender), null, new Offscreen.GetLayoutMethod(this.GetLayout), 0);
+            this.offscreen_ = Offscreen.CreateOffscreen(this.DynamicRender, null, this.GetLayout, 0);
             return true;
         }
 
@@ -320,7 +320,7 @@ namespace form {
             }
             int baseY = 0;
             this.apdat_.DrawSebRepeat(g, this.apdat_.resResult_, 0, 0, 0, 0, this.view_.GetGameWidth(), this.view_.GetGameHeight());
-            this.apdat_.resResult_.DrawSeb(g, (float)(this.view_.GetGameWidth() / 2), 1f, 4, 0);
+            this.apdat_.resResult_.DrawSeb(g, this.view_.GetGameWidth() / 2, 1f, 4, 0);
             if (visible)
             {
                 string text = string.Empty;
@@ -349,30 +349,30 @@ namespace form {
                     break;
                 }
                 g.SetColor(255, 255, 255);
-                g.DrawString(text, (float)(this.view_.GetGameWidth() / 2), 8f, 2);
+                g.DrawString(text, this.view_.GetGameWidth() / 2, 8f, 2);
             }
             if (visible)
             {
                 int expY = 30;
                 int expX = this.view_.GetGameWidth() - 86;
-                this.apdat_.resCom_.DrawSeb(g, (float)expX, (float)expY, 66);
+                this.apdat_.resCom_.DrawSeb(g, expX, expY, 66);
                 // Extra marker shown when the experience ratio is above 100.
                 if (this.apdat_.GetReviseExpRatio() > 100)
                 {
-                    this.apdat_.resCom_.DrawSebAnchor(g, (float)(expX + 20), (float)(expY + 5), 54, 2, 4);
+                    this.apdat_.resCom_.DrawSebAnchor(g, expX + 20, expY + 5, 54, 2, 4);
                 }
                 g.SetColor(255, 255, 255);
-                g.DrawString(MyFormBase.Comma(this.exp_), (float)(expX + 19 + 6), (float)expY);
+                g.DrawString(MyFormBase.Comma(this.exp_), expX + 19 + 6, expY);
             }
             int frameX = 5;
             int frameY = 45;
             int frameWidth = this.view_.GetGameWidth() - 10;
             int frameHeight = this.view_.GetGameHeight() - 101;
             g.SetColor(205, 205, 192);
-            g.DrawRect2((float)frameX, (float)frameY, (float)frameWidth, (float)frameHeight);
+            g.DrawRect2(frameX, frameY, frameWidth, frameHeight);
             this.apdat_.DrawSebRepeat(g, this.apdat_.resResult_, frameX + 1, frameY + 1, 6, 0, frameWidth - 2, frameHeight - 2);
             g.PushRenderMode(1, 32 * alpha / 255, 255 - 32 * alpha / 255);
-            this.apdat_.resField_.DrawSeb(g, (float)(frameX + frameWidth / 2), (float)(frameY + frameHeight / 2), 49, 0);
+            this.apdat_.resField_.DrawSeb(g, frameX + frameWidth / 2, frameY + frameHeight / 2, 49, 0);
             g.PopRenderMode();
             int lineTop = frameY + 7;
             int lineHeight = 45;
@@ -391,7 +391,7 @@ namespace form {
                         if (i != 0)
                         {
                             g.SetColor(AppData.COLOR_LINE);
-                            g.DrawLine((float)(frameX + 3), (float)(y - 7), (float)(frameX + frameWidth - 3 - 1), (float)(y - 7), 1f);
+                            g.DrawLine(frameX + 3, y - 7, frameX + frameWidth - 3 - 1, y - 7, 1f);
                         }
                         y += 5;
                         Character character = (Character)fighter[0];
@@ -404,9 +404,9 @@ namespace form {
                         this.apdat_.DrawHuman(g, humanX, humanY, motion, bodyFrame, character.id_, 0, 0, -1);
                         x += 15;
                         g.SetColor(30, 30, 30);
-                        g.DrawString(character.name_, (float)x, (float)y);
+                        g.DrawString(character.name_, x, y);
                         x += 77;
-                        this.apdat_.resCom_.DrawSeb(g, (float)x, (float)(y + 4), 10);
+                        this.apdat_.resCom_.DrawSeb(g, x, y + 4, 10);
                         x += 16;
                         int jump = 0;
                         // INFOP_LVUP_FRAME cycles 1..9 after a level-up and makes the level number hop.
@@ -414,14 +414,14 @@ namespace form {
                         {
                             jump = main.Util.Easing2(0, 10, 10, info[INFOP_LVUP_FRAME], 80);
                         }
-                        this.apdat_.DrawNumImage(g, 88, (long)character.level_, (float)x, (float)(y - jump), 0, 0);
+                        this.apdat_.DrawNumImage(g, 88, character.level_, x, y - jump, 0, 0);
                         x += 16;
 
                         if (!character.IsMercenary())
                         {
                             int gaugeX = x + 10;
                             int gaugeWidth = 0;
-                            this.apdat_.resCom_.DrawSeb(g, (float)gaugeX, (float)(y + 1), 66);
+                            this.apdat_.resCom_.DrawSeb(g, gaugeX, y + 1, 66);
                             gaugeX += 18;
                             gaugeWidth = this.view_.GetGameWidth() - 15 - 32 - gaugeX;
                             this.apdat_.DrawExpGauge(g, gaugeX, y, gaugeWidth, character.exp_, character.GetNextExp(), 0L);
@@ -432,7 +432,7 @@ namespace form {
                             if (this.state_ == STATE_NORMAL && info[INFOP_MODE] == 0)
                             {
                                 numX += Graph.Easing(-10, 0, 10, info[INFOP_FRAME], 80);
-                                this.apdat_.DrawNumImage(g, 35, ";", (long)info[INFOP_EXP_BUF], string.Empty, (float)numX, (float)numY, 0f, 0);
+                                this.apdat_.DrawNumImage(g, 35, ";", info[INFOP_EXP_BUF], string.Empty, numX, numY, 0f, 0);
                             }
                         }
                         y += 17;
@@ -447,7 +447,7 @@ namespace form {
                         apdat_.FillArcRect(g, boxLeft + 2, y - 3 + 2, boxRight - boxLeft - 3, 14, 2);
                         // The clip keeps the two scrolling message lines inside the 16-pixel info
                         // box.
-                        g.SetClip(0f, (float)(y - 2), (float)this.view_.GetGameWidth(), 16f);
+                        g.SetClip(0f, y - 2, this.view_.GetGameWidth(), 16f);
                         for (int j = 0; j < 2; j++)
                         {
                             if (info[INFOP_CURRENT_LINE] + j >= this.infoLine_[i].Size())
@@ -465,7 +465,7 @@ namespace form {
                                     int[] area = this.apdat_.GetEvenlyDivisionArea(boxLeft + 3, boxRight - 1, 0, k, Character.MAIN_STATUS.Length);
                                     int status = Character.MAIN_STATUS[k];
                                     g.PushMatrix(Matrix.Scale(0.67f, 0.67f, 0f, 0f));
-                                    this.apdat_.resCom_.DrawSeb(g, (float)(area[0] - 1), (float)(lineY + 1), 86, Character.STATUSICONS[status]);
+                                    this.apdat_.resCom_.DrawSeb(g, area[0] - 1, lineY + 1, 86, Character.STATUSICONS[status]);
                                     g.PopMatrix();
                                     area[0] += 8;
                                     g.PushFont(8);
@@ -476,13 +476,13 @@ namespace form {
                                         if (this.lvupBonus_[i][status] > 0)
                                         {
                                             g.SetColor(255, 255, 0);
-                                            g.DrawString("+" + this.lvupBonus_[i][status], (float)(area[0] + (area[1] - area[0]) / 2), (float)(lineY + 2 + main.Util.Easing2(0, -2, 4, info[INFOP_LVUP_FRAME], 0)), 2);
+                                            g.DrawString("+" + this.lvupBonus_[i][status], area[0] + (area[1] - area[0]) / 2, lineY + 2 + main.Util.Easing2(0, -2, 4, info[INFOP_LVUP_FRAME], 0), 2);
                                         }
                                     }
                                     else
                                     {
                                         g.SetColor(255, 255, 255);
-                                        g.DrawString((long)character.GetStatus(status), (float)(area[0] + (area[1] - area[0]) / 2), (float)(lineY + 2), 2);
+                                        g.DrawString(character.GetStatus(status), area[0] + (area[1] - area[0]) / 2, lineY + 2, 2);
                                     }
                                     g.PopFont();
                                 }
@@ -490,20 +490,20 @@ namespace form {
                             else
                             {
                                 g.SetColor(255, 255, 255);
-                                g.DrawString(line, (float)(boxLeft + (boxRight - boxLeft) / 2), (float)lineY, 2);
+                                g.DrawString(line, boxLeft + (boxRight - boxLeft) / 2, lineY, 2);
                             }
                         }
                         g.ClearClip();
                         if (info[INFOP_LVUP_TFRAME] > 0)
                         {
-                            this.apdat_.resCom_.DrawSebAnchor(g, (float)(humanX + 8), (float)(humanY - 20 - Graph.Easing(-10, 24, 12, info[INFOP_LVUP_TFRAME], 80)), 11, 2);
+                            this.apdat_.resCom_.DrawSebAnchor(g, humanX + 8, humanY - 20 - Graph.Easing(-10, 24, 12, info[INFOP_LVUP_TFRAME], 80), 11, 2);
                         }
                     }
                 }
                 if (this.fin_)
                 {
                     this.apdat_.resCom_.seb[42].Frame();
-                    this.apdat_.resCom_.DrawSeb(g, (float)(frameX + frameWidth - 6), (float)(frameY + frameHeight - 3), 42);
+                    this.apdat_.resCom_.DrawSeb(g, frameX + frameWidth - 6, frameY + frameHeight - 3, 42);
                 }
             }
             if (this.state_ == STATE_START)
@@ -517,8 +517,8 @@ namespace form {
             {
                 baseY = Graph.Easing(this.view_.GetGameHeight() + 10, baseY, 10, this.frame_ - 1, 80);
             }
-            this.apdat_.resResult_.DrawSeb(g, 2f, (float)baseY, 2, 0);
-            this.apdat_.resResult_.DrawSeb(g, 0f, (float)(baseY - 8), 1, 0);
+            this.apdat_.resResult_.DrawSeb(g, 2f, baseY, 2, 0);
+            this.apdat_.resResult_.DrawSeb(g, 0f, baseY - 8, 1, 0);
             if (visible)
             {
                 for (int l = 0; l < this.items_.Size(); l++)
@@ -528,7 +528,7 @@ namespace form {
                     int[] area = this.apdat_.GetEvenlyDivisionArea(10, this.view_.GetGameWidth() - 10, 0, l / 2, 2);
                     int itemX = area[0];
                     int itemY = baseY + 14 + l % 2 * 18;
-                    this.apdat_.resResult_.DrawSeb(g, (float)itemX, (float)(itemY - 2),3);
+                    this.apdat_.resResult_.DrawSeb(g, itemX, itemY - 2,3);
                     if (pack.type_ == DataPack.TYPE_ITEM)
                     {
                         Item item = pack.GetItem();
@@ -536,19 +536,19 @@ namespace form {
                         g.SetColor(255, 255, 255);
                         if (pack.opt_ != null && pack.opt_[0] > 1)
                         {
-                            g.DrawString(item.GetName() + " " + item.GetNumText(pack.opt_[0]),(float)(itemX + 20),(float)itemY);
+                            g.DrawString(item.GetName() + " " + item.GetNumText(pack.opt_[0]),itemX + 20,itemY);
                         }
                         else
                         {
-                            g.DrawString(item.GetName(), (float)(itemX + 20), (float)itemY);
+                            g.DrawString(item.GetName(), itemX + 20, itemY);
                         }
                     }
                     else if (pack.type_ == DataPack.TYPE_PARTS)
                     {
                         Parts parts = pack.GetParts();
-                        this.apdat_.DrawIcon(g, itemX, itemY - 2, parts, false, true, true, true, (Airplane)null);
+                        this.apdat_.DrawIcon(g, itemX, itemY - 2, parts, false, true, true, true, null);
                         g.SetColor(255, 255, 255);
-                        g.DrawString(parts.GetName(), (float)(itemX + 20), (float)itemY);
+                        g.DrawString(parts.GetName(), itemX + 20, itemY);
                     }
                 }
             }
@@ -563,7 +563,7 @@ namespace form {
                         int effectFrame = effect[2];
                         if (effectFrame < this.apdat_.resCom_.seb[154].GetMaxFrame())
                         {
-                            this.apdat_.resCom_.DrawSeb(g, 88f, (float)(effectY + 6), 154, effectFrame);
+                            this.apdat_.resCom_.DrawSeb(g, 88f, effectY + 6, 154, effectFrame);
                         }
                     }
                 }
@@ -685,7 +685,7 @@ namespace form {
 							if (item.GetCategoryId() == 3)
 							{
 								// Category-3 items also add count × data_[0][0] to save slot 46.
-								this.apdat_.save_.ints[46] += count * (int)item.GetData().data_[0][0];
+								this.apdat_.save_.ints[46] += count * item.GetData().data_[0][0];
 							}
 						}
 						else if (pack.type_ == DataPack.TYPE_PARTS)
@@ -740,7 +740,7 @@ namespace form {
 								}
 								if (info[INFOP_FRAME] >= 20)
 								{
-									long amount = (long)info[INFOP_EXP_BUF];
+									long amount = info[INFOP_EXP_BUF];
 									long nextExp = character.GetNextExp();
 									if (nextExp != -1L)
 									{
@@ -751,7 +751,7 @@ namespace form {
 										amount = AppData.ClampMax(amount, AppData.ClampMin(nextExp / 20L, 1L));
 										if (skip)
 										{
-											amount = AppData.ClampMax(amount * 3L, (long)info[INFOP_EXP_BUF]);
+											amount = AppData.ClampMax(amount * 3L, info[INFOP_EXP_BUF]);
 											amount = AppData.ClampMax(amount, nextExp);
 										}
 									}
@@ -770,7 +770,7 @@ namespace form {
 											int[] oldStatus = new int[8];
 											for (int j = 0; j < oldStatus.Length; j++)
 											{
-												oldStatus[j] = (int)character.GetStatus(j);
+												oldStatus[j] = character.GetStatus(j);
 											}
 											// The leftover exp carries into the next level. Old
 											// stats are captured first so that the gain can be
