@@ -1004,10 +1004,5 @@ namespace form {
 				}
 			}
 		}
-
-		public override int GetHashCode()
-		{
-			return base.GetHashCode();
-		}
 	}
 }
