@@ -77,7 +77,7 @@ namespace game.field {
 			FieldChip curChip = field_.GetMapChipFromPosition(unitX_, unitY_);
 			frame_++;
 			if (state_ == STATE_IDLE) {
-				if (curChip.eventId_ == 2) {
+				if (curChip.eventId_ == FieldChip.EVENT_ESCAPE) {
 					ChangeState(STATE_ESCAPE);
 				} else {
 					unit_.token_.upDownAngle_++;
@@ -112,8 +112,6 @@ namespace game.field {
 						dx = -2;
 					}
 				}
-				dx *= 1;
-				dy *= 1;
 				if (dy == 0) {
 					if (dx > 0) {
 						unitDir_ = 0;
@@ -160,7 +158,7 @@ namespace game.field {
 						if (chip.group_ != null) { break; }
 						if (chip.xi_ == field_.startPoint_[0] && chip.yi_ == field_.startPoint_[1]) { break; }
 						//・ドラゴンストップ判定
-						int[] stopcheck = Field.GetCellLocation(form_.unitX_, form_.unitY_);
+						int[] stopcheck;
 						if (form_.state_ == 2) {
 							stopcheck = Field.GetCellLocation(form_.moveBeginPosition_[0], form_.moveBeginPosition_[1]);
 						} else if (form_.state_ == 3) {
@@ -192,11 +190,10 @@ namespace game.field {
 				total += list[i][0];
 			}
 			// Weighted pick: rndpos is reused to hold the chosen list index after the scan.
-			int rndpos = Util.Random(total), curpos = 0;
+			int rndpos = Util.Random(total);
 			total = 0;
 			for (int i = 0; i < list.Count; i++) {
-				curpos = list[i][0];
-				total += curpos;
+				total += list[i][0];
 				if (rndpos < total) {
 					rndpos = i;
 					break;
@@ -227,7 +224,7 @@ namespace game.field {
 			//・衝突アイコン
 			if (0 < contactFrame_ && contactFrame_ < 10) {
 				int height = drawPos[2]+20+Graph.Easing(0, 10, 5, contactFrame_, 80);
-				apdat_.InsertGameObject(0, 4, -1, drawPos[1]*200+10, 140, 0, drawPos[0]+ofsX, drawPos[1]-height+ofsY);
+				apdat_.InsertGameObject(0, AppData.OBJECT_ICON, -1, drawPos[1]*200+10, 140, 0, drawPos[0]+ofsX, drawPos[1]-height+ofsY);
 			}
 		}
 
@@ -257,15 +254,15 @@ namespace game.field {
 							oy = form_.unitY_;
 						}
 					} else {
-						int[] oldrr = form_.otherTeams_[i].GetDrawPos();
-						ox = oldrr[0];
-						oy = oldrr[1];
+						int[] otherPos = form_.otherTeams_[i].GetDrawPos();
+						ox = otherPos[0];
+						oy = otherPos[1];
 					}
-					float xotk = ox - unitX_;
+					float distX = ox - unitX_;
 					// Vertical distance is halved to match the skewed grid before measuring
 					// closeness.
-					float yotk = (oy - unitY_) / 2;
-					float range = FastMath.Sqrt(xotk*xotk+yotk*yotk);
+					float distY = (oy - unitY_) / 2;
+					float range = FastMath.Sqrt(distX*distX+distY*distY);
 					// Closeness runs from 100 at distance 0 down to 0 at 50; only the closest
 					// neighbour is kept.
 					int newSize = Graph.Easing(100, 0, 50, (int)range);
