@@ -55,19 +55,19 @@ namespace game {
 					// goes.
 					split[mi] = split[mi+1].Trim();
 					if (split[mi].Length == 0) { continue; }
-					string[] tuks = split[mi].Split(new char[] { ',' });
+					string[] tokens = split[mi].Split(new char[] { ',' });
 					Character m = members_[mi] = new Character(-1);
 					m.belongTeam_ = teamName_;
 					m.belongTeamId_ = friendId_;
-					m.name_ = tuks[0];
-					m.gender_ = int.Parse(tuks[1]);
-					m.head_ = int.Parse(tuks[2]);
-					m.job_ = int.Parse(tuks[3]);
-					m.level_ = int.Parse(tuks[4]);
-					if (5 < tuks.Length) {
+					m.name_ = tokens[0];
+					m.gender_ = int.Parse(tokens[1]);
+					m.head_ = int.Parse(tokens[2]);
+					m.job_ = int.Parse(tokens[3]);
+					m.level_ = int.Parse(tokens[4]);
+					if (5 < tokens.Length) {
 						// Optional sixth field lists skill@level pairs separated by '&'; the
 						// pair's position is its equip slot.
-						string[] skills = tuks[5].Split(new char[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
+						string[] skills = tokens[5].Split(new char[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
 						for (int si = 0; si < skills.Length; si++) {
 							string[] tk = skills[si].Split(new char[] { '@' }, StringSplitOptions.RemoveEmptyEntries);
 							int s = int.Parse(tk[0]);
