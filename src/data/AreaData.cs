@@ -256,7 +256,7 @@ namespace data {
 			}
 		}
 
-		private static string[] getTimeText_result = new string[2];
+		private static string[] timeArray_ = new string[2];
 		public string GetTimeText() {
 			string[] tm = GetTimeArray();
 			return tm[0] + " " + tm[1];
@@ -267,7 +267,7 @@ namespace data {
 		/// callers must copy before calling again.
 		/// </summary>
 		public string[] GetTimeArray() {
-			string[] result = getTimeText_result;
+			string[] result = timeArray_;
 			result[0] = result[1] = string.Empty;
 
 			// Time is in milliseconds; a negative value yields two empty strings. Example:
@@ -377,8 +377,8 @@ namespace data {
 		public void MakeChallengeStage(int stage) {
 			//・これ以前のステージをクリア扱い
 			for (int i = 0; i < stage-1; i++) {
-				if (stages_[i] != -1 && apdat_.stageData_[stages_[i]].state_ != 3) {
-					apdat_.stageData_[stages_[i]].ChangeState(3);
+				if (stages_[i] != -1 && apdat_.stageData_[stages_[i]].state_ != StageData.STATE_CLEAR) {
+					apdat_.stageData_[stages_[i]].ChangeState(StageData.STATE_CLEAR);
 				}
 			}
 
